@@ -1,0 +1,8 @@
+public enum ActionType
+{
+    Clone,
+    Event,
+    Arrive,
+    Wait
+
+}

@@ -1,0 +1,4 @@
+interface INotice
+{
+    void Notice(NoticeParam param);
+}

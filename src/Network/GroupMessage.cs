@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+namespace Network
+{
+    public class GroupMessage : Message
+    {
+        public string Name { get; set; }
+
+        public string Role { get; set; }
+
+        public override byte[] ObjectToBytes()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                BinaryWriter writer = new BinaryWriter(stream);
+                WriteString(writer, Type.ToString());
+                WriteString(writer, Name);
+                WriteString(writer, Role);
+                return stream.ToArray();
+            }
+        }
+
+        public static GroupMessage ByteToObject(byte[] bytes)
+        {
+            GroupMessage GroupMessage = new GroupMessage();
+            using (MemoryStream stream = new MemoryStream(bytes))
+            {
+                BinaryReader reader = new BinaryReader(stream);
+                string messageString = ReadString(reader);
+                GroupMessage.Type = (MessageType)Enum.Parse(typeof(MessageType), messageString);
+                GroupMessage.Name= ReadString(reader);
+                GroupMessage.Role = ReadString(reader);
+                return GroupMessage;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Network
+{
+    public enum MessageType
+    {
+        OffLine,
+        CreateGroup,
+        JoinGroup,
+        GetGroup,
+        FinishGroup,
+        Mission,
+        Next,
+        Notice
+    }
+}

@@ -1,0 +1,7 @@
+public enum OperationType
+{
+    Click,
+    Destroy,
+    EffectCancel,
+    AnimationCancel
+}

@@ -1,0 +1,6 @@
+public enum Pattern
+{
+    Teacher,
+    Mission,
+    Test
+}

@@ -1,0 +1,5 @@
+public class TestResultItem
+{
+    public string Name { get; set; }
+    public bool IsError { get; set; }
+}

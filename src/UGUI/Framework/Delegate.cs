@@ -1,0 +1,6 @@
+using UnityEngine.EventSystems;
+
+namespace UGUI.Framework
+{
+    public delegate void PointerEventHandler(PointerEventData eventData);
+}
