@@ -13,7 +13,7 @@ public class MainController : MonoSingleton<MainController>
 {
     public List<Mission> missions;
     public Mission currentMission;
-    public Pattern currentPattern;
+    public Pattern currentPattern = Pattern.Mission;
     private Camera mainCamera;
     public Dictionary<string, PathManager> pathManagerDic = new Dictionary<string, PathManager>();
 
@@ -24,7 +24,6 @@ public class MainController : MonoSingleton<MainController>
         mainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
         LoadMissions();
         UIManager.Instance.GetWindow<UIPrefabWindow>().SetVisible(true);
-        currentPattern = Pattern.Mission;
         switch (currentPattern)
         {
             case Pattern.Mission:
