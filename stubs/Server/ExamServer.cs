@@ -25,6 +25,11 @@ public static class ExamServer
         var groups = new Dictionary<string, List<Member>>();
         var relayed = new Dictionary<string, HashSet<string>>(); // per group, the step names whose Next went out
         using var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 8899));
+        void Send(Message message, IEnumerable<Member> members)
+        {
+            byte[] data = message.ObjectToBytes();
+            foreach (var member in members) udp.Send(data, data.Length, member.Address);
+        }
         Console.WriteLine($"exam server on 127.0.0.1:8899: mission {mission}, {seconds} s a step");
         while (true)
         {
@@ -32,11 +37,6 @@ public static class ExamServer
             byte[] bytes;
             try { bytes = udp.Receive(ref from); }
             catch (SocketException) { continue; } // a client that has gone
-            void Send(Message message, IEnumerable<Member> members)
-            {
-                byte[] data = message.ObjectToBytes();
-                foreach (var member in members) udp.Send(data, data.Length, member.Address);
-            }
             try
             {
                 var type = (MessageType)Enum.Parse(typeof(MessageType), Message.ReadString(new BinaryReader(new MemoryStream(bytes))));
