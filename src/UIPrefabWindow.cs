@@ -48,10 +48,15 @@ public class UIPrefabWindow : UGUI.Framework.UIWindow
 		}
 		else
 		{
-			// Blocks the calling thread for half a second before printing the result.
-			System.Threading.Thread.Sleep(500);
-			PrintingTestResult(patternHandler.GetResultText());
+			// Prints the result half a second later, without blocking the game.
+			StartCoroutine(PrintingTestResultLater(patternHandler));
 		}
+	}
+
+	private System.Collections.IEnumerator PrintingTestResultLater(TestPatternHandler patternHandler)
+	{
+		yield return new WaitForSeconds(0.5f);
+		PrintingTestResult(patternHandler.GetResultText());
 	}
 
 	private void Timer()
