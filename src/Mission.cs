@@ -23,7 +23,7 @@ public class Mission
 
     public void NoticeMessage(NoticeParam param)
     {
-        patternHandler.currentStepButton?.NoticeStepFinised(param);
+        patternHandler.currentStepButton?.NoticeCurrentStep(param);
     }
 
     public void Start()
@@ -56,7 +56,7 @@ public class Mission
                     else if (patternHandler.IsLastButton)
                     {
                         var testPatternHandler = patternHandler as TestPatternHandler;
-                        testPatternHandler?.DestoryStepButton();
+                        testPatternHandler?.DestroyStepButtons();
                     }
                 }
                 break;

@@ -49,22 +49,22 @@ public class MissionPatternHandler : PatternHandler
         var index = StepButtons.IndexOf(stepButton);
         if (iStepButton + 1 != index)
             return;
-        var dialigUI = GameObject.Find("OperationTipUI");
-        if (dialigUI == null)
+        var operationTipUI = GameObject.Find("OperationTipUI");
+        if (operationTipUI == null)
         {
-            var dialogUIPrefab = ResourceManager.LoadScenePrefab("OperationTipUI");
-            dialigUI = Object.Instantiate(dialogUIPrefab);
-            dialigUI.name = "OperationTipUI";
+            var operationTipUIPrefab = ResourceManager.LoadScenePrefab("OperationTipUI");
+            operationTipUI = Object.Instantiate(operationTipUIPrefab);
+            operationTipUI.name = "OperationTipUI";
             var prefabCanvas = GameObject.Find("PrefabCanvas").transform;
-            dialigUI.transform.SetParent(prefabCanvas, false);
-            dialigUI.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
+            operationTipUI.transform.SetParent(prefabCanvas, false);
+            operationTipUI.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
             {
                 iStepButton = StepButtons.IndexOf(stepButton);
                 stepButton.Start();
                 currentStepButton = stepButton;
-                Object.Destroy(dialigUI);
+                Object.Destroy(operationTipUI);
             });
-            var tipText = dialigUI.transform.GetChild(1).GetComponent<Text>();
+            var tipText = operationTipUI.transform.GetChild(1).GetComponent<Text>();
             tipText.text = StepButtons[iStepButton + 1].Name;
         }
     }

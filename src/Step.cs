@@ -22,9 +22,9 @@ public abstract class Step
 	/// Step is not a MonoBehaviour, so this coroutine must be started on one, as subclasses do with
 	/// MainController.
 	/// </summary>
-	public IEnumerator WaitForSeconds(float TimeLength)
+	public IEnumerator WaitForSeconds(float timeLength)
 	{
-		yield return new UnityEngine.WaitForSeconds(TimeLength);
+		yield return new UnityEngine.WaitForSeconds(timeLength);
 		FinishStep();
 	}
 }

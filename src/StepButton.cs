@@ -57,7 +57,7 @@ public class StepButton
         }
     }
 
-    public void NoticeStepFinised(NoticeParam param)
+    public void NoticeCurrentStep(NoticeParam param)
     {
         if (isStart && iStep < Steps.Count)
         {

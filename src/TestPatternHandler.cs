@@ -30,7 +30,7 @@ public class TestPatternHandler : PatternHandler
         }
     }
 
-    public void DestoryStepButton()
+    public void DestroyStepButtons()
     {
         foreach (var buttonObj in buttonObjs) Object.Destroy(buttonObj);
     }

@@ -21,10 +21,10 @@ public class UIPrefabWindow : UGUI.Framework.UIWindow
 
 		testResult = Common.TransformHelper.FindChildByName(transform, "TestResult");
 		txtTestResult = testResult.GetComponentInChildren<Text>();
-		GetUIEventListener("TestResultHidenButton").PointerClick += TestResultHidenHandler;
+		GetUIEventListener("TestResultHidenButton").PointerClick += TestResultHideHandler;
 	}
 
-	private void TestResultHidenHandler(PointerEventData eventData)
+	private void TestResultHideHandler(PointerEventData eventData)
 	{
 		SetVisible(testResult, false);
 	}

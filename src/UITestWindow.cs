@@ -84,7 +84,7 @@ public class UITestWindow : UGUI.Framework.UIWindow
 	{
 		// The UDP client is set up only when the trainee signs in, so every send below relies on
 		// this button having been clicked first.
-		Common.MonoSingleton<Network.ClientUdpService>.Instance.Initialized("127.0.0.1", 8899);
+		Common.MonoSingleton<Network.ClientUdpService>.Instance.Initialize("127.0.0.1", 8899);
 
 		DisplayPanelByName("CreateOrJionGroupPanel");
 	}
@@ -129,7 +129,7 @@ public class UITestWindow : UGUI.Framework.UIWindow
 		SetVisible(uiPanelDIC["SelectGroupPanel"], false);
 	}
 
-	private void FinishCreateHandler(PointerEventData obj)
+	private void FinishCreateHandler(PointerEventData eventData)
 	{
 		Common.MonoSingleton<Network.ClientUdpService>.Instance.SendMessage(new Network.GroupMessage
 		{

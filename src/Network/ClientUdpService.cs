@@ -12,7 +12,7 @@ namespace Network
 
         public event EventHandler<MessageArrivedEventArgs> MessageArrived;
 
-        public void Initialized(string ip, int port)
+        public void Initialize(string ip, int port)
         {
             client = new UdpClient();
             client.Connect(ip, port);

@@ -22,15 +22,15 @@ namespace Network
 
         public static GroupMessage ByteToObject(byte[] bytes)
         {
-            GroupMessage GroupMessage = new GroupMessage();
+            GroupMessage groupMessage = new GroupMessage();
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 BinaryReader reader = new BinaryReader(stream);
                 string messageString = ReadString(reader);
-                GroupMessage.Type = (MessageType)Enum.Parse(typeof(MessageType), messageString);
-                GroupMessage.Name= ReadString(reader);
-                GroupMessage.Role = ReadString(reader);
-                return GroupMessage;
+                groupMessage.Type = (MessageType)Enum.Parse(typeof(MessageType), messageString);
+                groupMessage.Name = ReadString(reader);
+                groupMessage.Role = ReadString(reader);
+                return groupMessage;
             }
         }
     }

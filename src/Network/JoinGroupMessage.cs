@@ -21,16 +21,16 @@ namespace Network
 
         public new static JoinGroupMessage ByteToObject(byte[] bytes)
         {
-            JoinGroupMessage GroupMessage = new JoinGroupMessage();
+            JoinGroupMessage joinGroupMessage = new JoinGroupMessage();
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 BinaryReader reader = new BinaryReader(stream);
                 string messageString = ReadString(reader);
-                GroupMessage.Type = (MessageType)Enum.Parse(typeof(MessageType), messageString);
-                GroupMessage.Name = ReadString(reader);
-                GroupMessage.Role = ReadString(reader);
-                GroupMessage.GroupName = ReadString(reader);
-                return GroupMessage;
+                joinGroupMessage.Type = (MessageType)Enum.Parse(typeof(MessageType), messageString);
+                joinGroupMessage.Name = ReadString(reader);
+                joinGroupMessage.Role = ReadString(reader);
+                joinGroupMessage.GroupName = ReadString(reader);
+                return joinGroupMessage;
             }
         }
     }
