@@ -125,10 +125,7 @@ public class ActionStep : Step
         var currentActorGo = TransformHelper.FindChildByName(parent, Name);
         if (currentActorGo != null)
             return currentActorGo.gameObject;
-        var otherActorGo = GameObject.Find(Name);
-        if (otherActorGo != null)
-            return otherActorGo;
-        return null;
+        return GameObject.Find(Name);
     }
 
     private GameObject CloneActorGo(Transform parent)

@@ -14,8 +14,7 @@ public class AudioStep : Step
         var soundManagerPrefab = ResourceManager.LoadScenePrefab("SoundManager");
         soundManager = Object.Instantiate(soundManagerPrefab);
         var audioSource = soundManager.GetComponent<AudioSource>();
-        var ac = ResourceManager.LoadSound(Name);
-        audioSource.clip = ac;
+        audioSource.clip = ResourceManager.LoadSound(Name);
         audioSource.Play();
         MonoSingleton<MainController>.Instance.StartCoroutine(WaitForSeconds(TimeLength));
     }

@@ -19,7 +19,7 @@ public class OperationStep : Step, INotice
 		var parent= GameObject.FindGameObjectWithTag("PrefabManager").transform;
 		// Looks under the PrefabManager-tagged object first, then anywhere through
 		// GameObject.Find, and gives null if neither finds Name.
-		actorGo = FindActorGo(parent.transform, Name);
+		actorGo = FindActorGo(parent, Name);
 
 		switch (OperationType) //操作类别
 		{
@@ -57,10 +57,7 @@ public class OperationStep : Step, INotice
 		if (child != null)
 			return child.gameObject;
 
-		var go = GameObject.Find(name);
-		if (go != null)
-			return go;
-        return null;
+		return GameObject.Find(name);
 	}
 
 	public override void StopStep()

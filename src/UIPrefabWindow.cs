@@ -90,6 +90,6 @@ public class UIPrefabWindow : UGUI.Framework.UIWindow
 	public void PrintingTestResult(string result)
 	{
 		txtTestResult.text = result;
-		SetVisible(testResult.transform, true);
+		SetVisible(testResult, true);
 	}
 }
