@@ -58,7 +58,7 @@ public class ScreenAdapter : MonoBehaviour
 	{
 		// Acts on whatever window is in the foreground at click time, which need not be the one
 		// GetProcessWnd finds.
-		ShowWindow(GetForegroundWindow(),2);
+		ShowWindow(GetForegroundWindow(), (int)ScreenModel.SW_SHOWMINIMIZED);
 	}
 
 	/// <summary>
@@ -85,12 +85,12 @@ public class ScreenAdapter : MonoBehaviour
 
 	private void OnClickMaximize()
 	{
-		ShowWindow(GetForegroundWindow(),3);
+		ShowWindow(GetForegroundWindow(), (int)ScreenModel.SW_SHOWMAXIMIZED);
 	}
 
 	private void OnClickRestore()
 	{
-		ShowWindow(GetForegroundWindow(),1);
+		ShowWindow(GetForegroundWindow(), (int)ScreenModel.SW_SHOWRESTORE);
 	}
 
 	public delegate bool WNDENUMPROC(System.IntPtr hwnd, uint lParam);    // 定义 EnumWindows 函数所需的委托类型*
