@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TeachingTests;
 
-// J11 to J15: the demo behaviours and the window buttons in the example's scene.
+// The demo behaviours and the window buttons in the example's scene.
 public class DemoTests
 {
     public DemoTests()

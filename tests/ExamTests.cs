@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TeachingTests;
 
-// J8 and J9: the example's scene in exam mode talks over loopback to the server stand-in; the test
+// The example's scene in exam mode talks over loopback to the server stand-in; the test
 // plays the other member of the group with a plain UDP socket.
 public class ExamTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Network;
 using Xunit;
 
-// J10: every message encodes and decodes; Message.ByteToObject dispatches on the type.
+// Every message encodes and decodes; Message.ByteToObject dispatches on the type.
 public class NetworkTests
 {
     private static Message RoundTrip(Message message) => Message.ByteToObject(message.ObjectToBytes());

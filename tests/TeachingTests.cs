@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)] // one engine, one scene
 
-// J1 to J7: the teaching mode through the example's scene and its typed commands.
+// The teaching mode through the example's scene and its typed commands.
 public class TeachingTests
 {
     public TeachingTests()
